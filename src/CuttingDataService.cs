@@ -243,27 +243,27 @@ namespace DataManager
         {
             // A detail counts as taken when it has been placed on a sheet, that is, when cp.Sheet
             // is set.
-            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == (int)Data.CuttingPartTypes.DETAIL && cp.Sheet != null).ToList();
+            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == (int)Data.CuttingPartType.PART && cp.Sheet != null).ToList();
         }
 
         public ICollection<CuttingPart> GetNotTakenCuttingParts(Cutting cutting)
         {
-            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == (int)Data.CuttingPartTypes.DETAIL && cp.Sheet == null).ToList();
+            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == (int)Data.CuttingPartType.PART && cp.Sheet == null).ToList();
         }
 
         public ICollection<CuttingPart> GetCuttingResidues(Cutting cutting)
         {
-            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == (int)Data.CuttingPartTypes.RESIDUE).ToList();
+            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == (int)Data.CuttingPartType.RESIDUE).ToList();
         }
 
         public ICollection<CuttingPart> GetCuttingWaste(Cutting cutting)
         {
-            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == (int)Data.CuttingPartTypes.WASTE).ToList();
+            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == (int)Data.CuttingPartType.WASTE).ToList();
         }
 
         public ICollection<CuttingPart> GetCuttingNotWaste(Cutting cutting)
         {
-            return cutting.CuttingCuttingPart.Where(cp => cp.PartType != (int)Data.CuttingPartTypes.WASTE).ToList();
+            return cutting.CuttingCuttingPart.Where(cp => cp.PartType != (int)Data.CuttingPartType.WASTE).ToList();
         }
 
         public ICollection<CuttingPart> GetCuttingPartsBySheet(CuttingSheet cuttingSheet)

@@ -85,7 +85,7 @@ namespace DataManager
             }
             catch (Exception e)
             {
-                handleException(e, Utils.GetString("ERROR_DB_SESSION_OPEN"));
+                handleException(e, Utils.GetString("ERROR_DB_SESSON_OPEN"));
                 throw;
             }
         }

@@ -56,14 +56,14 @@ namespace DataManager
 	    {
 		switch (contourType)
 		{
-		    case (int)Contour.ECONTOUR_TYPE.LINE:
-		    case (int)Contour.ECONTOUR_TYPE.SPLINE:
+		    case (int)Data.ContourSegmentType.LINE:
+		    case (int)Data.ContourSegmentType.SPLINE:
 			    return _lineOrSplineContourValuesValidator;
 
-		    case (int)Contour.ECONTOUR_TYPE.ARC:
+		    case (int)Data.ContourSegmentType.ARC:
 			    return _arcContourValuesValidator;
 
-		    case (int)Contour.ECONTOUR_TYPE.CIRCLE:
+		    case (int)Data.ContourSegmentType.CIRCLE:
 			    return _circleContourValuesValidator;
 		}
 		return null;
@@ -110,16 +110,16 @@ namespace DataManager
 	    {
 		switch (contourType)
 		{
-		    case (int)Contour.ECONTOUR_TYPE.LINE:
+		    case (int)Data.ContourSegmentType.LINE:
 			    return _lineContourValuesReader;
 
-		    case (int)Contour.ECONTOUR_TYPE.SPLINE:
+		    case (int)Data.ContourSegmentType.SPLINE:
 			    return _splineContourValuesReader;
 
-		    case (int)Contour.ECONTOUR_TYPE.ARC:
+		    case (int)Data.ContourSegmentType.ARC:
 			    return _arcContourValuesReader;
 
-		    case (int)Contour.ECONTOUR_TYPE.CIRCLE:
+		    case (int)Data.ContourSegmentType.CIRCLE:
 			    return _circleContourValuesReader;
 		}
 		return null;

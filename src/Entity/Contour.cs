@@ -13,11 +13,11 @@ namespace DataManager.Entity
     {
         protected int _Id;
         /// <summary>
-        /// HashedSet uses ContourValue's Id-based Equals and GetHashCode. Several new values that
+        /// HashSet uses ContourValue's Id-based Equals and GetHashCode. Several new values that
         /// all still have Id 0 collapse into one entry. For example, adding three unsaved points
         /// leaves a count of 1.
         /// </summary>
-        readonly private ISet<ContourValue> _ContourContourValue = new HashedSet<ContourValue>();
+        readonly private ISet<ContourValue> _ContourContourValue = new HashSet<ContourValue>();
         private Part _Part;
 
         /// <summary>

@@ -21,8 +21,8 @@ namespace DataManager.Entity
 		/// The child sets are created once and are readonly. Callers change a plan's contents by
 		/// adding to or removing from these sets, never by replacing them.
 		/// </summary>
-		private readonly ISet<CuttingPart> _CuttingCuttingPart = new HashedSet<CuttingPart>();
-		private readonly ISet<CuttingSheet> _CuttingCuttingSheet = new HashedSet<CuttingSheet>();
+		private readonly ISet<CuttingPart> _CuttingCuttingPart = new HashSet<CuttingPart>();
+		private readonly ISet<CuttingSheet> _CuttingCuttingSheet = new HashSet<CuttingSheet>();
 		private int _Variant;
 		private DateTime _CuttingDate;
 		private byte _CuttingType;
@@ -31,8 +31,8 @@ namespace DataManager.Entity
 		private double _CuttingOption2;
 		private byte _CuttingOption3;
 		private bool _IsArchived;
-		private readonly ISet<CuttingMaterial> _CuttingCuttingMaterial = new HashedSet<CuttingMaterial>();
-		private readonly ISet<CuttingLine> _CuttingCuttingLine = new HashedSet<CuttingLine>();
+		private readonly ISet<CuttingMaterial> _CuttingCuttingMaterial = new HashSet<CuttingMaterial>();
+		private readonly ISet<CuttingLine> _CuttingCuttingLine = new HashSet<CuttingLine>();
 		
 		/// <summary>
 		/// Has no setter, so the set instance stays the same for the life of the object.

@@ -65,7 +65,7 @@ namespace DataManager.Entity
 		
 		/// <summary>
 		/// Material and counts are not compared. Two rows with the same Id are treated as one in a
-		/// HashedSet.
+		/// HashSet.
 		/// </summary>
 		protected bool Equals(CuttingMaterial entity) {
 			if (entity == null) {

@@ -15,7 +15,7 @@ namespace DataManager.Entity
         /// Readonly and exposed without a setter, so the contour set is filled in place and never
         /// replaced; callers share this one instance.
         /// </summary>
-        private readonly Iesi.Collections.Generic.ISet<Contour> _PartContour = new Iesi.Collections.Generic.HashedSet<Contour>();
+        private readonly ISet<Contour> _PartContour = new HashSet<Contour>();
         private string _Title;
         private double _Length;
         private double _Width;
@@ -118,7 +118,7 @@ namespace DataManager.Entity
             set { this.MakeIsotropic = value; }
         }
 
-        public virtual Iesi.Collections.Generic.ISet<Contour> PartContour
+        public virtual ISet<Contour> PartContour
         {
             get { return _PartContour; }
         }
