@@ -7,7 +7,6 @@ namespace DataManager
     /// underlying error and that error's own message as details. It is not a HibernateException,
     /// so callers that wrap only HibernateException pass it on as it is.
     /// </summary>
-    [Serializable]
     public class DbException : Exception
     {
         public DbException(string source, string message, string details, Exception inner)
