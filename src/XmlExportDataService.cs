@@ -92,7 +92,7 @@ namespace DataManager
             // the number of sheets times the number of parts.
             foreach (CuttingPart cuttingPart in cutting_sheet.Cutting.CuttingCuttingPart)
             {
-                if (cuttingPart.Sheet.Id == cutting_sheet.Sheet.Id && cuttingPart.SheetNumber == cutting_sheet.Numbr)
+                if (cuttingPart.Sheet != null && cuttingPart.Sheet.Id == cutting_sheet.Sheet.Id && cuttingPart.SheetNumber == cutting_sheet.Numbr)
                 {
                     partsElement.Add(
                         new XComment("Cutting Part is a part put on Cutting Sheet. Simple part from an order is below"),
