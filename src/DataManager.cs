@@ -560,7 +560,9 @@ namespace DataManager
 	    _ds.Update(createAndTransferPropertiesWithOrderId<ITOrderInfo>(orderInfoK3, orderInfoK3.Id), session);
 
 	    double deg = 0;
-	    Matrix panelMatrix = new Matrix();
+	    // Matrix.Identity rather than new Matrix(): the two are the same in WPF, but a new Matrix()
+	    // of Mono's WindowsBase is all zeros.
+	    Matrix panelMatrix = Matrix.Identity;
 
 	    byte iVerMajor = 0, iVerMinor = 0;
 	    Utils.DecodeK3ObjectVersion(k3PanelVersion, ref iVerMajor, ref iVerMinor);

@@ -15,14 +15,6 @@ namespace DataManager.Tests
 
         static MainDb()
         {
-            // Under Mono the test runner's application domain has a base directory without the
-            // trailing separator that a program's own has; the library's paths get it back.
-            string appBase = AppDomain.CurrentDomain.BaseDirectory;
-            if (!appBase.EndsWith("/"))
-            {
-                SystemSettings.TEMPLATE_MDB_DATABASE_PATH = SystemSettings.TEMPLATE_MDB_DATABASE_PATH.Insert(appBase.Length, "/");
-                SystemSettings.UPGRADE_MDB_DATABASE_PATH = SystemSettings.UPGRADE_MDB_DATABASE_PATH.Insert(appBase.Length, "/");
-            }
             UserSettings.MAIN_MDB_DATABASE_PATH = Path.Combine(NewProcess.NewFolder(), "main.mdb");
             Ds = DataService.instance();
         }
@@ -64,12 +56,24 @@ namespace DataManager.Tests
     }
 
     /// <summary>
-    /// Runs test code in a new application domain: the library's singletons, its id generator
+    /// Folders for test databases, and test code run in a new application domain: the library's singletons, its id generator
     /// and UserSettings start anew there, as in a new process. The code is a delegate that
     /// captures nothing; it reads its inputs and leaves its result with AppDomain.GetData/SetData.
     /// </summary>
     internal static class NewProcess
     {
+        static NewProcess()
+        {
+            // Under Mono the test runner's application domain has a base directory without the
+            // trailing separator that a program's own has; the library's paths get it back.
+            string appBase = AppDomain.CurrentDomain.BaseDirectory;
+            if (!appBase.EndsWith("/"))
+            {
+                SystemSettings.TEMPLATE_MDB_DATABASE_PATH = SystemSettings.TEMPLATE_MDB_DATABASE_PATH.Insert(appBase.Length, "/");
+                SystemSettings.UPGRADE_MDB_DATABASE_PATH = SystemSettings.UPGRADE_MDB_DATABASE_PATH.Insert(appBase.Length, "/");
+            }
+        }
+
         public static string NewFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "DataManager.Tests", Guid.NewGuid().ToString("N"));
