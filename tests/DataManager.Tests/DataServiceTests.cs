@@ -146,6 +146,26 @@ namespace DataManager.Tests
         }
 
         [Fact]
+        public void WithoutAutoReleaseCallsShareOneSessionUntilItIsReleased()
+        {
+            var block = new Block { Id = ds.GenerateNewId() };
+            ds.Add(block);
+
+            ds.SetAutoRelease(false);
+            try
+            {
+                Assert.False(ds.GetAutoRelease());
+                Assert.Same(ds.GetById<Block>(block.Id), ds.GetById<Block>(block.Id));
+            }
+            finally
+            {
+                ds.SetAutoRelease(true);
+            }
+            Assert.True(ds.GetAutoRelease());
+            Assert.NotSame(ds.GetById<Block>(block.Id), ds.GetById<Block>(block.Id));
+        }
+
+        [Fact]
         public void AFailingWriteComesBackAsDbExceptionAndLeavesTheDataAsItWas()
         {
             Material material = MainDb.NewMaterial("failing write");

@@ -56,9 +56,10 @@ namespace DataManager.Tests
     }
 
     /// <summary>
-    /// Folders for test databases, and test code run in a new application domain: the library's singletons, its id generator
-    /// and UserSettings start anew there, as in a new process. The code is a delegate that
-    /// captures nothing; it reads its inputs and leaves its result with AppDomain.GetData/SetData.
+    /// Folders for test databases, and test code run in a new application domain: the library's
+    /// singletons, its id generator and UserSettings start anew there, as in a new process. The
+    /// code is a delegate that captures nothing; it reads its inputs and leaves its result with
+    /// AppDomain.GetData/SetData.
     /// </summary>
     internal static class NewProcess
     {
