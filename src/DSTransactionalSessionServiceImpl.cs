@@ -683,8 +683,8 @@ namespace DataManager
 
 
             // This future fetches the line and material collections for all cuttings, whatever
-            // criteria the caller supplied. Running the caller's criteria through List() below
-            // also executes this future and the part future before it.
+            // criteria the caller supplied. The caller's criteria below runs as a future too, so
+            // reading it executes this future and the part future before it in one batch.
             s.CreateCriteria<Cutting>()
                 .CreateAlias("CuttingCuttingLine", "cl", NHibernate.SqlCommand.JoinType.LeftOuterJoin)
                 .SetFetchMode("CuttingCuttingLine", FetchMode.Eager)
@@ -701,7 +701,7 @@ namespace DataManager
                     .CreateAlias("CuttingCuttingPart", "cp", NHibernate.SqlCommand.JoinType.LeftOuterJoin)
                     .SetFetchMode("CuttingCuttingPart", FetchMode.Eager)
                     .SetResultTransformer(Transformers.DistinctRootEntity)
-                    .List<Cutting>();
+                    .Future<Cutting>().ToList();
         }
     }
 }

@@ -70,6 +70,16 @@ namespace DataManager.Tests
             };
         }
 
+        /// <summary>Reads the plan's collections as a caller does after the session closed.</summary>
+        private void AssertUsableAfterTheSessionClosed(Cutting c)
+        {
+            Assert.Single(cds.GetCuttingMaterials(c));
+            Assert.Equal(2, cds.GetCuttingLines(c).Count);
+            Assert.Equal(2, cds.GetCuttingSheetsByMaterial(c.CuttingCuttingMaterial.Single()).Count);
+            Assert.Single(cds.GetCuttingLinesBySheet(c.CuttingCuttingSheet.First()));
+            Assert.Empty(c.CuttingCuttingPart.First(cp => cp.Part != null).Part.PartContour);
+        }
+
         private static int[] Ids<T>(IEnumerable<T> items, Func<T, int> id)
         {
             return items.Select(id).OrderBy(i => i).ToArray();
@@ -92,6 +102,7 @@ namespace DataManager.Tests
             Cutting variant = cds.GetAllCuttingVariants().Single(c => c.Id == p.Cutting.Id);
             Assert.Equal(5, variant.CuttingCuttingPart.Count);
             Assert.Equal("cutting", variant.CuttingCuttingPart.Single(cp => cp.Id == p.Placed1.Id).Part.Material.Title);
+            AssertUsableAfterTheSessionClosed(variant);
             Assert.Contains(p.Cutting, cds.GetNotFinishedCuttingVariants());
             Assert.DoesNotContain(p.Cutting, cds.GetFinishedCuttingVariants());
 
@@ -153,7 +164,7 @@ namespace DataManager.Tests
             Assert.True(read.IsArchived);
             Assert.DoesNotContain(read.CuttingCuttingPart, cp => cp.Id == p.NotTaken.Id);
             Assert.Equal(4, read.CuttingCuttingPart.Count);
-            Assert.Contains(read, cds.GetFinishedCuttingVariants());
+            AssertUsableAfterTheSessionClosed(cds.GetFinishedCuttingVariants().Single(f => f.Id == p.Cutting.Id));
             Assert.True(ds.GetById<Part>(p.Parts[0].Id).IsArchived);
             Assert.False(ds.GetById<Part>(p.Parts[2].Id).IsArchived);
             Assert.Equal(0, ds.GetById<Sheet>(p.Sheet.Id).Quantity);
