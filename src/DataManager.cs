@@ -887,8 +887,8 @@ namespace DataManager
 			// isSmoothArcConjugation.
 			if (Utils.IsEqual(Vector.CrossProduct(diff, sideV), 0, 1e-08))
 			{
-			    hasCurvelin = isSmoothArcConjugation(parms, v1, v2, nextSide1, isRotated90) && 
-						    isSmoothArcConjugation(parms, v1, v2, nextSide2, isRotated90);
+			    hasCurvelin = isSmoothArcConjugation(parms, v1, v2, nextSide1, isRotated90, panelMatrix) && 
+						    isSmoothArcConjugation(parms, v1, v2, nextSide2, isRotated90, panelMatrix);
 			}
 			else
 			{
@@ -982,9 +982,9 @@ namespace DataManager
 	/// <summary>
 	/// Returns true when no contour is tagged for the corner. Otherwise it needs an arc (Hold2 ==
 	/// 2) with at least three values, taken as start, end and midpoint, and tests whether the arc
-	/// centre lies within 0.01 of the X or Y of either segment endpoint.
+	/// centre, moved by panelMatrix, lies within 0.01 of the X or Y of either segment endpoint.
 	/// </summary>
-	private bool isSmoothArcConjugation(ICollection<TParams> parms, Point p1, Point p2, JointSide side, bool isRotated90)
+	private bool isSmoothArcConjugation(ICollection<TParams> parms, Point p1, Point p2, JointSide side, bool isRotated90, Matrix panelMatrix)
 	{
 	    int paramValueForSide = this.getParamValueForJointSide(side, isRotated90);
 	    ICollection<TParams> esIdenLine = parms.Where(tparam => tparam.ParamName.Equals(K3_CONTOUR_IDLINE_PARAM)
@@ -1005,8 +1005,9 @@ namespace DataManager
 					tparam.ParamName.Equals(K3_CONTOUR_XM_PARAM) ||
 					tparam.ParamName.Equals(K3_CONTOUR_YM_PARAM))).ToList();
 
-	    // p is left out here, unlike the other calls.
-	    ICollection<ContourValue> cvs = createContourValues(null, esContourValues, Matrix.Identity);
+	    // p is left out here, unlike the other calls. The arc is moved into panel coordinates, like
+	    // the segment endpoints p1 and p2 that its centre is compared with.
+	    ICollection<ContourValue> cvs = createContourValues(null, esContourValues, panelMatrix);
 	    if(cvs.Count < 3)
 	    {
 		return false;
@@ -1071,8 +1072,8 @@ namespace DataManager
 		    ContourValuesValidator cvsValidator = ContourValuesValidator.GetContourValidator(cv.Type);
 		    if (cvsValidator != null && cvsValidator.IsValidContourValues(cv))
 		    {
-			// Identity matrices skip the transform. getJointValue and isSmoothArcConjugation pass
-			// Matrix.Identity so they can read raw coordinates.
+			// Identity matrices skip the transform. getJointValue passes Matrix.Identity so it can
+			// read raw coordinates.
 			if (!panelMatrix.IsIdentity)
 			{
 			    if (cv.X.HasValue && cv.Y.HasValue)

@@ -104,19 +104,25 @@ namespace DataManager.Tests
 
                 // E: 300 x 200, no offsets. Top and left stop short of their corner, which is an arc
                 // centred on (280, 20); bottom full; right stops short of a corner arc centred
-                // elsewhere, (-20, 15).
-                Panel(60, 0, 0, 0);
-                PlanePath(60, 1, 0, true, true);
-                Line(60, 1, 1, 1, 0, 0, 280, 0);
-                Segment(60, 1, 2, Data.ContourSegmentType.ARC, "X1", 280, "Y1", 0, "X2", 300, "Y2", 20,
-                    "XM", 280 + 20 * Math.Sqrt(0.5), "YM", 20 - 20 * Math.Sqrt(0.5), "IDLine", 2);
-                Line(60, 1, 3, 3, 300, 20, 300, 200);
-                Line(60, 1, 4, 5, 300, 200, 0, 200);
-                Line(60, 1, 5, 7, 0, 200, 0, 30);
-                Segment(60, 1, 6, Data.ContourSegmentType.ARC, "X1", 0, "Y1", 30, "X2", 0, "Y2", 0,
-                    "XM", 5, "YM", 15, "IDLine", 6);
+                // elsewhere, (-20, 15). F: the same panel drawn at (30, 40), cut offsets 30 and 40.
+                RoundedPanel(60, 0, 0);
+                RoundedPanel(70, 30, 40);
 
                 Db.AddAll(rows);
+            }
+
+            private void RoundedPanel(int unitPos, double x, double y)
+            {
+                Panel(unitPos, x, y, 0);
+                PlanePath(unitPos, 1, 0, true, true);
+                Line(unitPos, 1, 1, 1, x, y, x + 280, y);
+                Segment(unitPos, 1, 2, Data.ContourSegmentType.ARC, "X1", x + 280, "Y1", y, "X2", x + 300, "Y2", y + 20,
+                    "XM", x + 280 + 20 * Math.Sqrt(0.5), "YM", y + 20 - 20 * Math.Sqrt(0.5), "IDLine", 2);
+                Line(unitPos, 1, 3, 3, x + 300, y + 20, x + 300, y + 200);
+                Line(unitPos, 1, 4, 5, x + 300, y + 200, x, y + 200);
+                Line(unitPos, 1, 5, 7, x, y + 200, x, y + 30);
+                Segment(unitPos, 1, 6, Data.ContourSegmentType.ARC, "X1", x, "Y1", y + 30, "X2", x, "Y2", y,
+                    "XM", x + 5, "YM", y + 15, "IDLine", 6);
             }
 
             private static PairIdComponent Key(int key1, int key2)
@@ -247,7 +253,7 @@ namespace DataManager.Tests
         [Fact]
         public void TheDesignDatabaseIsRead()
         {
-            Assert.Equal(new[] { 10, 30, 40, 50, 60 }, k3.GetAllFromK3<TPanels>().Select(p => p.UnitPos).OrderBy(u => u));
+            Assert.Equal(new[] { 10, 30, 40, 50, 60, 70 }, k3.GetAllFromK3<TPanels>().Select(p => p.UnitPos).OrderBy(u => u));
             Assert.Equal("kitchen", k3.GetFirstFromK3<TOrderInfo>().OrderName);
             Assert.Equal(5, k3.GetByIdFromK3<TPanels>(10).CutB);
             Assert.Equal(10, k3.GetByIdFromK3<TPanelsEx>(40).MinPlaneX);
@@ -343,6 +349,12 @@ namespace DataManager.Tests
         {
             Assert.Equal(new[] { EDGE, 0, 0, 0 }, Joints(Import(50, 400, 200)));
             Assert.Equal(new[] { CURVED, 0, CURVED, 0 }, Joints(Import(60, 300, 200)));
+        }
+
+        [Fact]
+        public void ARoundedCornerIsRecognisedWhereverThePanelWasDrawn()
+        {
+            Assert.Equal(new[] { CURVED, 0, CURVED, 0 }, Joints(Import(70, 300, 200)));
         }
 
         [Fact]
