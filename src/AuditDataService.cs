@@ -113,21 +113,15 @@ namespace DataManager
         }
 
         /// <summary>
-        /// Any query failure falls back to Data.ID_INIT_VALUE, so one failing table does not stop
-        /// the resync.
+        /// An empty table falls back to Data.ID_INIT_VALUE. A failing query stops the resync, so
+        /// the counter is never set below ids that table may hold.
         /// </summary>
         private int getMaxId<T>(ISession session) where T : class
         {
-            try
-            {
-                DetachedCriteria dc = DetachedCriteria.For<T>();
-                dc.SetProjection(Projections.Max(Projections.Id()));
-                // An empty table yields no row, and FirstOrDefault then returns 0.
-                return _ds.GetAllWithCriteria<int>(dc).FirstOrDefault();
-            }
-            catch (Exception ex)
-            { }
-            return Data.ID_INIT_VALUE;
+            DetachedCriteria dc = DetachedCriteria.For<T>();
+            dc.SetProjection(Projections.Max(Projections.Id()));
+            // An empty table yields a null maximum.
+            return _ds.GetAllWithCriteria<int?>(dc).FirstOrDefault() ?? Data.ID_INIT_VALUE;
         }
     }
 }

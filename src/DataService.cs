@@ -133,7 +133,10 @@ namespace DataManager
                 String connString = String.Format(
                     SystemSettings.HBM_MDB_CONN_STRING_TMPL,
                     SystemSettings.MDB_DB_PROVIDER, filePath);
-                cat.Create(connString);
+                object connection = cat.Create(connString);
+                // Releasing the catalog and the connection it opened closes the new file.
+                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(connection);
+                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(cat);
             }
             catch (Exception e)
             {

@@ -120,20 +120,18 @@ namespace DataManager
 
         private XElement Material(Material material)
         {
-            // Unlike other titles, the material and type titles are not replaced with an empty
-            // string when null.
             return new XElement("Material",
-                new XAttribute("Title", material.Title),
+                new XAttribute("Title", material.Title ?? ""),
                 new XElement("ID", material.Id),
                 new XElement("Thickness", material.Thickness),
                 new XElement("Texture", material.Texture),
                 new XElement("Isotropic", material.Isotropic),
                 new XElement("Article", material.Articul),
                 new XElement("UnitType",
-                    new XAttribute("UnitTypeName", material.UnitType.Title),
+                    new XAttribute("UnitTypeName", material.UnitType.Title ?? ""),
                     new XElement("UnitTypeID", material.UnitType.Id)),
                 new XElement("MaterialType",
-                    new XAttribute("MaterialTypeName", material.MaterialType.Title),
+                    new XAttribute("MaterialTypeName", material.MaterialType.Title ?? ""),
                     new XElement("MaterialTypeID", material.MaterialType.Id)));
         }
 

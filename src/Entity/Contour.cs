@@ -13,16 +13,15 @@ namespace DataManager.Entity
     {
         protected int _Id;
         /// <summary>
-        /// HashSet uses ContourValue's Id-based Equals and GetHashCode. Several new values that
-        /// all still have Id 0 collapse into one entry. For example, adding three unsaved points
-        /// leaves a count of 1.
+        /// HashSet uses ContourValue's Id-based Equals and GetHashCode. New values that all still
+        /// have Id 0 are kept apart. For example, adding three unsaved points leaves a count of 3.
         /// </summary>
         readonly private ISet<ContourValue> _ContourContourValue = new HashSet<ContourValue>();
         private Part _Part;
 
         /// <summary>
         /// Adds to the set only. It does not set cv.Contour, so the back-reference stays whatever
-        /// the caller assigned. A duplicate Id is silently ignored by the set.
+        /// the caller assigned. A duplicate Id other than 0 is silently ignored by the set.
         /// </summary>
         public void AddContourValue(ContourValue cv)
         {
@@ -51,7 +50,7 @@ namespace DataManager.Entity
 
         protected bool Equals(Contour entity)
         {
-            if (entity == null) return false;
+            if (entity == null || _Id == 0) return false;
             return Equals(_Id, entity._Id);
         }
 
@@ -147,11 +146,11 @@ namespace DataManager.Entity
 
         /// <summary>
         /// Equality is by Id, not by coordinates. Two elements with the same Id match even if their
-        /// points differ.
+        /// points differ. An element still at Id 0 matches only itself.
         /// </summary>
         protected bool Equals(ContourValue entity)
         {
-            if (entity == null) return false;
+            if (entity == null || _Id == 0) return false;
             return Equals(_Id, entity._Id);
         }
 

@@ -43,8 +43,7 @@ namespace DataManager.Entity
         private int? _HashCode;
 
         /// <summary>
-        /// Must run after UnitPos and OrderID are set; until then Id is null and GetHashCode
-        /// throws.
+        /// Must run after UnitPos and OrderID are set; until then Id is null.
         /// </summary>
         public void SetId ()
         {
@@ -248,15 +247,9 @@ namespace DataManager.Entity
             set { this._HashCode = value; }
         }
 
-		/// <summary>
-		/// Unlike the other records, this first calls object.Equals, which compares references, so
-		/// two distinct instances are never equal even with the same Id.
-		/// </summary>
 		protected bool Equals(ITElems entity)
 		{
 			if (entity == null)
-				return false;
-			if (!base.Equals(entity))
 				return false;
 			if (!Equals(_Id, entity._Id))
 				return false;
@@ -271,13 +264,12 @@ namespace DataManager.Entity
 		}
 
 		/// <summary>
-		/// Calls GetHashCode on the id directly, so it throws NullReferenceException when Id is
-		/// still null, e.g. before SetId.
+		/// With Id still null, e.g. before SetId, the hash is 0.
 		/// </summary>
 		public override int GetHashCode()
 		{
 			int result = 0;
-			result = 29*result + _Id.GetHashCode();
+			result = 29*result + Utils.SafeGetHashCode(_Id);
 			return result;
 		}
     }

@@ -149,7 +149,6 @@ namespace DataManager.Entity
         protected bool Equals(ITNNomenclature entity)
         {
             if (entity == null) return false;
-            if (!base.Equals(entity)) return false;
             if (!Equals(_Id, entity._Id)) return false;
             return true;
         }

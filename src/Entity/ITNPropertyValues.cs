@@ -76,7 +76,6 @@ namespace DataManager.Entity
         protected bool Equals(ITNPropertyValues entity)
         {
             if (entity == null) return false;
-            if (!base.Equals(entity)) return false;
             if (!Equals(_Id, entity._Id)) return false;
             return true;
         }
@@ -88,12 +87,12 @@ namespace DataManager.Entity
         }
 
         /// <summary>
-        /// Relies on Id having been assigned. With Id still null, this call throws.
+        /// With Id still null, the hash is 0.
         /// </summary>
         public override int GetHashCode()
         {
             int result = 0;
-            result = 29 * result + _Id.GetHashCode();
+            result = 29 * result + Utils.SafeGetHashCode(_Id);
             return result;
         }
     }

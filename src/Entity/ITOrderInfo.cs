@@ -98,10 +98,6 @@ namespace DataManager.Entity
 				return false;
 			}
 
-			if (!base.Equals(entity)) {
-				return false;
-			}
-			
 			if (!object.Equals(_OrderID, entity._OrderID)) {
 				return false;
 			}

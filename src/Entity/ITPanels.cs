@@ -159,10 +159,6 @@ namespace DataManager.Entity
 				return false;
 			}
 
-			if (!base.Equals(entity)) {
-				return false;
-			}
-			
 			if (!object.Equals(_Id, entity._Id)) {
 				return false;
 			}

@@ -83,13 +83,13 @@ namespace DataManager.Entity
         }
 
         /// <summary>
-        /// With Id still null, this call throws, so assign Id before adding the object to a hashed
-        /// collection.
+        /// With Id still null, the hash is 0; assign Id before adding the object to a hashed
+        /// collection, as a later Id changes the hash.
         /// </summary>
         public override int GetHashCode()
         {
             int result = 0;
-            result = 29 * result + _Id.GetHashCode();
+            result = 29 * result + Utils.SafeGetHashCode(_Id);
             return result;
         }
     }

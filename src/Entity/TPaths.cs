@@ -110,15 +110,14 @@ namespace DataManager.Entity
         }
 
         /// <summary>
-        /// Calls GetHashCode on the key directly, so hashing a record whose Id has not been set
-        /// throws NullReferenceException.
+        /// A record whose Id has not been set hashes as 0, as TSlots does.
         /// </summary>
         public override int GetHashCode()
         {
             unchecked
             {
                 int result = 0;
-                result = (29 * result) + _Id.GetHashCode();
+                result = (29 * result) + Utils.SafeGetHashCode(_Id);
                 return result;
             }
         }

@@ -136,8 +136,7 @@ namespace DataManager.Entity
         }
 
         /// <summary>
-        /// Hashes through Utils.SafeGetHashCode with the Id property, whereas TPaths calls
-        /// GetHashCode on the key directly.
+        /// Hashes through Utils.SafeGetHashCode with the Id property, so a null key hashes as 0.
         /// </summary>
         public override int GetHashCode()
         {

@@ -245,6 +245,12 @@ namespace DataManager.Tests
             Assert.Equal("2800", sheets[0].Element("CuttingLines").Element("Line").Element("XEnd").Value);
             Assert.Single(sheets[1].Element("CuttingParts").Elements("CuttingPart"));
             Assert.Equal("2070", sheets[1].Element("CuttingLines").Element("Line").Element("YEnd").Value);
+
+            // A material without a title is exported with an empty one.
+            Cutting untitled = ds.GetById<Cutting>(p.Cutting.Id);
+            untitled.CuttingCuttingSheet.First().Sheet.Material.Title = null;
+            new XmlExportDataService().ExportFormatXml(path, untitled);
+            Assert.Equal("", XDocument.Load(path).Root.Descendants("Material").First().Attribute("Title").Value);
         }
     }
 }

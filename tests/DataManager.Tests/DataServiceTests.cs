@@ -189,17 +189,24 @@ namespace DataManager.Tests
             AppOrder order = MainDb.NewOrder(customer, "R-1");
             Material material = MainDb.NewMaterial("reads material");
             var part = new Part { Id = ds.GenerateNewId(), AppOrder = order, Material = material, Length = 600, Width = 400 };
-            var contour = new Contour { Id = ds.GenerateNewId(), Part = part };
+            var contour = new Contour { Part = part };
             part.AddContour(contour);
-            contour.AddContourValue(new ContourValue { Id = ds.GenerateNewId(), Contour = contour, X = 1, Y = 2 });
-            contour.AddContourValue(new ContourValue { Id = ds.GenerateNewId(), Contour = contour, PointIndex = 1, X = 3, Y = 4 });
+            part.AddContour(new Contour { Part = part });
+            contour.AddContourValue(new ContourValue { Contour = contour, X = 1, Y = 2 });
+            contour.AddContourValue(new ContourValue { Contour = contour, PointIndex = 1, X = 3, Y = 4 });
+            // The contours and their values are given ids only after they were added.
+            foreach (Contour c in part.PartContour)
+            {
+                c.Id = ds.GenerateNewId();
+                foreach (ContourValue v in c.ContourContourValue) v.Id = ds.GenerateNewId();
+            }
             ds.Add(part);
 
             // The session is closed: what the part brings must have been fetched with it.
             Part read = ds.GetById<Part>(part.Id);
             Assert.Equal("reads", read.AppOrder.Customer.Title);
             Assert.Equal(Utils.GetString("MAT_TYPE_DSTP"), read.Material.MaterialType.Title);
-            Assert.Equal(2, read.PartContour.Single().ContourContourValue.Count);
+            Assert.Equal(new[] { 0, 2 }, read.PartContour.Select(c => c.ContourContourValue.Count).OrderBy(n => n));
 
             Assert.NotNull(ds.GetFirst<UnitType>());
             Assert.Equal(11, ds.GetAll<MaterialType>().Count);

@@ -81,6 +81,20 @@ namespace DataManager.Tests
                 NewProcess.Result(new object[] { AuditDataService.instance().Perform(), Counter(ds).NextId, Counter(ds).IsSync });
             }, "main", main);
             Assert.Equal(new object[] { true, 5001, true }, inSync);
+
+            // A table that cannot be read stops the resync instead of being counted as empty.
+            var unreadable = (object[])NewProcess.Run(() =>
+            {
+                UserSettings.MAIN_MDB_DATABASE_PATH = (string)NewProcess.Data("main");
+                DataService ds = DataService.instance();
+                _AssignedIdTable counter = Counter(ds);
+                counter.IsSync = false;
+                ds.Update(counter);
+                ds.OpenSession().CreateSQLQuery("DROP TABLE Report").ExecuteUpdate();
+                ds.CloseSession();
+                NewProcess.Result(new object[] { Record.Exception(() => AuditDataService.instance().Perform()) is DbException, Counter(ds).IsSync });
+            }, "main", main);
+            Assert.Equal(new object[] { true, false }, unreadable);
         }
 
         private static string UpgradeDatabase(params Upgrades[] upgrades)

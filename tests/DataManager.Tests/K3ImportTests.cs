@@ -250,6 +250,13 @@ namespace DataManager.Tests
             return ds.GetAll<T>().Where(where).ToList();
         }
 
+        private void AssertEqualInANewSession<T>(Func<T, bool> where)
+        {
+            ICollection<T> first = Rows(where);
+            Assert.NotEmpty(first);
+            Assert.Equal(first, Rows(where));
+        }
+
         [Fact]
         public void TheDesignDatabaseIsRead()
         {
@@ -315,6 +322,16 @@ namespace DataManager.Tests
             // Path 1: four lines of four points, three side numbers, one band; path 2: a circle's
             // three and an arc's six. Path 3 is not imported.
             Assert.Equal(29, parameters.Count(p => p.HoldTable == "TPaths"));
+            // Read again in a new session, the rows are equal to those read before.
+            AssertEqualInANewSession<ITOrderInfo>(o => o.OrderID == ORDER);
+            AssertEqualInANewSession<ITPanels>(p => p.OrderID == ORDER);
+            AssertEqualInANewSession<ITPaths>(p => p.OrderID == ORDER);
+            AssertEqualInANewSession<ITElems>(e => e.OrderID == ORDER);
+            AssertEqualInANewSession<ITParams>(p => p.OrderID == ORDER);
+            AssertEqualInANewSession<ITNNomenclature>(n => n.Id >= 300 && n.Id <= 301);
+            AssertEqualInANewSession<ITNPropertyValues>(v => v.PropertyID == 900);
+            // Rows not given their key yet can be kept in a set.
+            Assert.Equal(6, new HashSet<object> { new TPaths(), new ITPaths(), new ITParams(), new ITElems(), new ITNPropertyValues(), new TNPropertyValues() }.Count);
 
             Assert.Equal(2, part.PartContour.Count);
             Assert.Equal(new[]
