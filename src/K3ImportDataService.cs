@@ -56,14 +56,14 @@ namespace DataManager
 	    {
 		switch (contourType)
 		{
-		    case (int)Data.ContourSegmentType.LINE:
-		    case (int)Data.ContourSegmentType.SPLINE:
+		    case Data.ContourSegmentType.LINE:
+		    case Data.ContourSegmentType.SPLINE:
 			    return _lineOrSplineContourValuesValidator;
 
-		    case (int)Data.ContourSegmentType.ARC:
+		    case Data.ContourSegmentType.ARC:
 			    return _arcContourValuesValidator;
 
-		    case (int)Data.ContourSegmentType.CIRCLE:
+		    case Data.ContourSegmentType.CIRCLE:
 			    return _circleContourValuesValidator;
 		}
 		return null;
@@ -110,16 +110,16 @@ namespace DataManager
 	    {
 		switch (contourType)
 		{
-		    case (int)Data.ContourSegmentType.LINE:
+		    case Data.ContourSegmentType.LINE:
 			    return _lineContourValuesReader;
 
-		    case (int)Data.ContourSegmentType.SPLINE:
+		    case Data.ContourSegmentType.SPLINE:
 			    return _splineContourValuesReader;
 
-		    case (int)Data.ContourSegmentType.ARC:
+		    case Data.ContourSegmentType.ARC:
 			    return _arcContourValuesReader;
 
-		    case (int)Data.ContourSegmentType.CIRCLE:
+		    case Data.ContourSegmentType.CIRCLE:
 			    return _circleContourValuesReader;
 		}
 		return null;
@@ -582,15 +582,12 @@ namespace DataManager
 
 		if (tpanelEx.Dir.HasValue)
 		{
-		    if (tpanelEx.Dir.HasValue)
+		    deg = tpanelEx.Dir.Value;
+		    // Only positive directions rotate. Zero and negative Dir leave the matrix unrotated,
+		    // but the raw value still goes to deg for the joint logic.
+		    if (deg > 0)
 		    {
-			deg = tpanelEx.Dir.Value;
-			// Only positive directions rotate. Zero and negative Dir leave the matrix unrotated,
-			// but the raw value still goes to deg for the joint logic.
-			if (deg > 0)
-			{
-			    Utils.ApplyRotation(deg, ref panelMatrix);
-			}
+			Utils.ApplyRotation(deg, ref panelMatrix);
 		    }
 		}
 
@@ -613,13 +610,10 @@ namespace DataManager
 
 		if (tpanel.Dir.HasValue)
 		{
-		    if (tpanel.Dir.HasValue)
+		    deg = tpanel.Dir.Value;
+		    if (deg > 0)
 		    {
-			deg = tpanel.Dir.Value;
-			if (deg > 0)
-			{
-			    Utils.ApplyRotation(deg, ref panelMatrix);
-			}
+			Utils.ApplyRotation(deg, ref panelMatrix);
 		    }
 		}
 	    }
@@ -738,43 +732,40 @@ namespace DataManager
 
 	    if (addJointInfo)
 	    {
-		double curvelinValue = readSettingDoubleValueById(207);
-		double lastContourValue = readSettingDoubleValueById(208);
-		double edgeValue = readSettingDoubleValueById(209);
-		// Any direction other than 0 or 90 degrees (within 1e-08) gives every side the same
-		// allowance, setting 208, with no per-side contour check.
-		if (!Utils.IsEqual(panelDir, 0, 1e-08) && !Utils.IsEqual(panelDir, 90, 1e-08))
+		double edgeValue = readSettingDoubleValueById(Data.Param.CG_REAL_JOINT_EDGE);
+		double curvelinValue = readSettingDoubleValueById(Data.Param.CG_REAL_JOINT_CURVELIN);
+		double decorateValue = readSettingDoubleValueById(Data.Param.CG_REAL_JOINT_DECORATE);
+		// Any direction other than 0 or 90 degrees (within Utils.GLOBAL_TOL) gives every side the
+		// same allowance, the curved one, with no per-side contour check.
+		if (!Utils.IsEqual(panelDir, 0, Utils.GLOBAL_TOL) && !Utils.IsEqual(panelDir, 90, Utils.GLOBAL_TOL))
 		{
-		    p.JointBottom = lastContourValue;
-		    p.JointRight = lastContourValue;
-		    p.JointLeft = lastContourValue;
-		    p.JointTop = lastContourValue;
+		    p.JointBottom = curvelinValue;
+		    p.JointRight = curvelinValue;
+		    p.JointLeft = curvelinValue;
+		    p.JointTop = curvelinValue;
 		}
 		else
 		{
-		    bool isRotated90 = Utils.IsEqual(panelDir, 90, 1e-08);
-		    // getJointValue takes (curvelinValue, edgeValue) as its last two arguments, but
-		    // lastContourValue and curvelinValue are passed in that order. Inside it,
-		    // "curvelinValue" holds setting 208 and "edgeValue" holds setting 207.
+		    bool isRotated90 = Utils.IsEqual(panelDir, 90, Utils.GLOBAL_TOL);
 		    p.JointLeft = this.getJointValue(p, parms, JointSide.LEFT, JointSide.LEFT_TOP, JointSide.BOTTOM_LEFT, isRotated90,
-						    panelMatrix, lastContourValue, curvelinValue);
+						    panelMatrix, curvelinValue, edgeValue);
 		    p.JointRight = this.getJointValue(p, parms, JointSide.RIGHT, JointSide.TOP_RIGHT, JointSide.RIGHT_BOTTOM, isRotated90,
-						    panelMatrix, lastContourValue, curvelinValue);
+						    panelMatrix, curvelinValue, edgeValue);
 		    p.JointTop = this.getJointValue(p, parms, JointSide.TOP, JointSide.LEFT_TOP, JointSide.TOP_RIGHT, isRotated90,
-						    panelMatrix, lastContourValue, curvelinValue);
+						    panelMatrix, curvelinValue, edgeValue);
 		    p.JointBottom = this.getJointValue(p, parms, JointSide.BOTTOM, JointSide.RIGHT_BOTTOM, JointSide.BOTTOM_LEFT, isRotated90,
-						    panelMatrix, lastContourValue, curvelinValue);
+						    panelMatrix, curvelinValue, edgeValue);
 		}
-		// Any one decorate on map A, F or ALL raises all four sides to at least setting 209. One
-		// match is enough, so the loop stops at the first.
+		// Any one decorate on map A, F or ALL raises all four sides to at least the decorate
+		// allowance. One match is enough, so the loop stops at the first.
 		foreach(TDecorates dp in decorates)
 		{
 		    if(dp.Map == K3_PLANE_DECORATE_A || dp.Map == K3_PLANE_DECORATE_F || dp.Map == K3_PLANE_DECORATE_ALL)
 		    {
-			p.JointLeft = Math.Max(p.JointLeft, edgeValue);
-			p.JointRight = Math.Max(p.JointRight, edgeValue);
-			p.JointTop = Math.Max(p.JointTop, edgeValue);
-			p.JointBottom = Math.Max(p.JointBottom, edgeValue);
+			p.JointLeft = Math.Max(p.JointLeft, decorateValue);
+			p.JointRight = Math.Max(p.JointRight, decorateValue);
+			p.JointTop = Math.Max(p.JointTop, decorateValue);
+			p.JointBottom = Math.Max(p.JointBottom, decorateValue);
 			break;
 		    }
 		}
@@ -814,9 +805,9 @@ namespace DataManager
 		ICollection<TParams> contourParms = parms.Where(tparam => tparam.Hold3 == contourIndex).ToList();
 		TParams zpParam = contourParms.Where(tparam => tparam.ParamName.Equals(K3_CONTOUR_BANDUNITPOS_PARAM)).FirstOrDefault();
 		hasEdge = zpParam != null;
-		// Only line-type params (Hold2 == 1) with endpoint names are used, so an arc on the side
+		// Only line-type params (Hold2 == LINE) with endpoint names are used, so an arc on the side
 		// yields no values and falls into the curved branch.
-		ICollection<TParams> esContourValues = contourParms.Where(tparam => tparam.Hold2 == 1
+		ICollection<TParams> esContourValues = contourParms.Where(tparam => tparam.Hold2 == Data.ContourSegmentType.LINE
 						&& (tparam.ParamName.Equals(K3_CONTOUR_X1_PARAM) || 
 						    tparam.ParamName.Equals(K3_CONTOUR_Y1_PARAM) ||
 						    tparam.ParamName.Equals(K3_CONTOUR_X2_PARAM) ||
@@ -864,11 +855,11 @@ namespace DataManager
 			Y = p1.Y - p2.Y
 		    };
 		    /* У контура и стороны плиты параллельны направляющие векторы? */
-		    if (!Utils.IsEqual(Vector.CrossProduct(contourV, sideV), 0, 1e-08))
+		    if (!Utils.IsEqual(Vector.CrossProduct(contourV, sideV), 0, Utils.GLOBAL_TOL))
 		    {
 			hasCurvelin = true;
 		    }
-		    else if ((Utils.IsEqual(p1, v1, 1e-08) && Utils.IsEqual(p2, v2, 1e-08)) || (Utils.IsEqual(p1, v2, 1e-08) && Utils.IsEqual(p2, v1, 1e-08)))
+		    else if ((Utils.IsEqual(p1, v1, Utils.GLOBAL_TOL) && Utils.IsEqual(p2, v2, Utils.GLOBAL_TOL)) || (Utils.IsEqual(p1, v2, Utils.GLOBAL_TOL) && Utils.IsEqual(p2, v1, Utils.GLOBAL_TOL)))
 		    {
 			hasCurvelin = false;
 		    }
@@ -885,7 +876,7 @@ namespace DataManager
 			// For a parallel but offset segment lying on the side line, the side counts as curved
 			// only when both neighbouring corner contours are arcs that pass the check in
 			// isSmoothArcConjugation.
-			if (Utils.IsEqual(Vector.CrossProduct(diff, sideV), 0, 1e-08))
+			if (Utils.IsEqual(Vector.CrossProduct(diff, sideV), 0, Utils.GLOBAL_TOL))
 			{
 			    hasCurvelin = isSmoothArcConjugation(parms, v1, v2, nextSide1, isRotated90, panelMatrix) && 
 						    isSmoothArcConjugation(parms, v1, v2, nextSide2, isRotated90, panelMatrix);
@@ -981,7 +972,7 @@ namespace DataManager
 
 	/// <summary>
 	/// Returns true when no contour is tagged for the corner. Otherwise it needs an arc (Hold2 ==
-	/// 2) with at least three values, taken as start, end and midpoint, and tests whether the arc
+	/// ARC) with at least three values, taken as start, end and midpoint, and tests whether the arc
 	/// centre, moved by panelMatrix, lies within 0.01 of the X or Y of either segment endpoint.
 	/// </summary>
 	private bool isSmoothArcConjugation(ICollection<TParams> parms, Point p1, Point p2, JointSide side, bool isRotated90, Matrix panelMatrix)
@@ -997,7 +988,7 @@ namespace DataManager
 	    //По определению OuterLoop или InnerLoop. Простой контур
 	    int contourIndex = esIdenLine.First().Hold3;
 	    ICollection<TParams> esContourValues = parms.Where(tparam => tparam.Hold3 == contourIndex)
-				    .Where(tparam => tparam.Hold2 == 2
+				    .Where(tparam => tparam.Hold2 == Data.ContourSegmentType.ARC
 				    && (tparam.ParamName.Equals(K3_CONTOUR_X1_PARAM) ||
 					tparam.ParamName.Equals(K3_CONTOUR_Y1_PARAM) ||
 					tparam.ParamName.Equals(K3_CONTOUR_X2_PARAM) ||
