@@ -60,7 +60,7 @@ namespace DataManager
                             tx.Commit();
                         }
                     }
-                    catch (System.Exception exi1)
+                    catch (System.Exception)
                     {
                         tx.Rollback();
                         throw;

@@ -54,7 +54,7 @@ namespace DataManager
                         _ds.AddAll(clines, s);
                         tx.Commit();
                     }
-                    catch (System.Exception exi1)
+                    catch (System.Exception)
                     {
                         tx.Rollback();
                         throw;
@@ -99,7 +99,7 @@ namespace DataManager
                         _ds.DeleteAll<Cutting>(cuttingsToDelete, s);
                         tx.Commit();
                     }
-                    catch (System.Exception exi1)
+                    catch (System.Exception)
                     {
                         tx.Rollback();
                         throw;
@@ -134,7 +134,7 @@ namespace DataManager
                         _ds.Update(cutting, s);
                         tx.Commit();
                     }
-                    catch (System.Exception exi1)
+                    catch (System.Exception)
                     {
                         tx.Rollback();
                         throw;
@@ -170,7 +170,7 @@ namespace DataManager
                     {
                         _ds.Delete(sheet);
                     }
-                    catch (System.Exception exi)
+                    catch (System.Exception)
                     {
                         //do nothing
                     }
@@ -180,7 +180,7 @@ namespace DataManager
                     {
                         _ds.Delete(part);
                     }
-                    catch (System.Exception exi)
+                    catch (System.Exception)
                     {
                         //do nothing
                     }                
@@ -243,27 +243,27 @@ namespace DataManager
         {
             // A detail counts as taken when it has been placed on a sheet, that is, when cp.Sheet
             // is set.
-            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == (int)Data.CuttingPartType.PART && cp.Sheet != null).ToList();
+            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == Data.CuttingPartType.PART && cp.Sheet != null).ToList();
         }
 
         public ICollection<CuttingPart> GetNotTakenCuttingParts(Cutting cutting)
         {
-            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == (int)Data.CuttingPartType.PART && cp.Sheet == null).ToList();
+            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == Data.CuttingPartType.PART && cp.Sheet == null).ToList();
         }
 
         public ICollection<CuttingPart> GetCuttingResidues(Cutting cutting)
         {
-            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == (int)Data.CuttingPartType.RESIDUE).ToList();
+            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == Data.CuttingPartType.RESIDUE).ToList();
         }
 
         public ICollection<CuttingPart> GetCuttingWaste(Cutting cutting)
         {
-            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == (int)Data.CuttingPartType.WASTE).ToList();
+            return cutting.CuttingCuttingPart.Where(cp => cp.PartType == Data.CuttingPartType.WASTE).ToList();
         }
 
         public ICollection<CuttingPart> GetCuttingNotWaste(Cutting cutting)
         {
-            return cutting.CuttingCuttingPart.Where(cp => cp.PartType != (int)Data.CuttingPartType.WASTE).ToList();
+            return cutting.CuttingCuttingPart.Where(cp => cp.PartType != Data.CuttingPartType.WASTE).ToList();
         }
 
         public ICollection<CuttingPart> GetCuttingPartsBySheet(CuttingSheet cuttingSheet)

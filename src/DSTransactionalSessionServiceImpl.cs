@@ -114,9 +114,6 @@ namespace DataManager
             try
             {
                 ISession s = OpenSession();
-                // The transaction obtained here is not used. BeginTransaction below starts the
-                // transaction that is committed.
-                ITransaction t = s.Transaction;
                 using (ITransaction transaction = s.BeginTransaction())
                 {
                     try

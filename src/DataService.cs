@@ -187,19 +187,19 @@ namespace DataManager
         }
 
         /// <summary>
-        /// Was the datbase created newly?
+        /// Was the database created newly?
         /// </summary>
         public bool IsDatabaseCreated { private set; get; }
 
         /// <summary>
-        /// Was the datbase upgraded?
+        /// Was the database upgraded?
         /// </summary>
         public bool IsDatabaseUpgraded { private set; get; }
 
         public bool IsDatabaseUpgradeError { private set; get; }
 
         /// <summary>
-        /// Was the datbase audited?
+        /// Was the database audited?
         /// </summary>
         public bool IsDatabaseAudited { private set; get; }
 

@@ -87,15 +87,15 @@ namespace DataManager
                         }
                         // Last() throws on an empty collection, so callers must pass at least one
                         // upgrade.
-                        Upgrades newDbVersor = upgrades.Last();
-                        if (newDbVersor != null)
+                        Upgrades lastUpgrade = upgrades.Last();
+                        if (lastUpgrade != null)
                         {
                             // A new version row is added, not updated: Id is bumped so the newest
                             // row holds the highest Id, which getCurrentVersion reads back.
                             currentVersion.Id++;
-                            currentVersion.VersionID = newDbVersor.VersionID;
+                            currentVersion.VersionID = lastUpgrade.VersionID;
                             currentVersion.Description = String.Format(Utils.GetString("DB_UPGRADE_DESCR"),
-                                getUpgradeDescriptionByUpgradeVersion(newDbVersor.VersionID),
+                                getUpgradeDescriptionByUpgradeVersion(lastUpgrade.VersionID),
                                 DateTime.Now);
                             _ds.Add(currentVersion, session);                     
                         }

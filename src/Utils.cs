@@ -77,7 +77,7 @@ namespace DataManager
         {
             // Bytes are little-endian here, minor first, so on x86 this is the inverse of
             // DecodeK3ObjectVersion: 2, 3 gives 0x0203.
-            return BitConverter.ToUInt16(new byte[] { minorVer, majorVer }, 0); ;
+            return BitConverter.ToUInt16(new byte[] { minorVer, majorVer }, 0);
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace DataManager
                             new XAttribute("PartNumber", cuttingPart.PartNumber),
                             new XAttribute("Comment", cuttingPart.Comment ?? ""),
                             new XElement("PartType",
-                                new XAttribute("PartTypeName", cuttingPart.PartType == 1 ? "Part" : "Residue"),
+                                new XAttribute("PartTypeName", cuttingPart.PartType == Data.CuttingPartType.PART ? "Part" : "Residue"),
                                 new XElement("PartTypeID", cuttingPart.PartType)),
                             new XElement("IsModified", cuttingPart.IsModified),
                             new XElement("IsRotated90", cuttingPart.IsRotated90),
