@@ -198,7 +198,8 @@ namespace DataManager.Tests
         public K3ImportTests()
         {
             k3.SetK3Path(design.File);
-            foreach (var setting in new[] { Tuple.Create(207, EDGE), Tuple.Create(208, CURVED), Tuple.Create(209, DECORATE) })
+            foreach (var setting in new[] { Tuple.Create(Data.Param.CG_REAL_JOINT_EDGE, EDGE),
+                Tuple.Create(Data.Param.CG_REAL_JOINT_CURVELIN, CURVED), Tuple.Create(Data.Param.CG_REAL_JOINT_DECORATE, DECORATE) })
             {
                 ConfigParam param = ds.GetById<ConfigParam>(setting.Item1);
                 param.RealValue = setting.Item2;
